@@ -20,6 +20,7 @@ public class Attack : PersistentMonoBehaviour
     private MusicManager musicManager;
     private SFXManager sfxManager;
     private Vector3 attackTargetPoint;
+    private float nextGarrisonAttack;
     [SerializeField] private GameObject projectile;
     [SerializeField] private float projectileHeight;
     private void Awake()
@@ -267,6 +268,24 @@ public class Attack : PersistentMonoBehaviour
     public int GetAttackDamage()
     {
         return attackDamage;
+    }
+
+    public GameObject GetTarget()
+    {
+        return attackTarget;
+    }
+
+    /// <summary>
+    /// A manned turret strikes its target with the garrison's damage once per cooldown, however
+    /// often it is called in a frame.
+    /// </summary>
+    public void AttackGarrison(int damage)
+    {
+        if (attackTarget != null && Time.time >= nextGarrisonAttack)
+        {
+            attackTarget.GetComponent<Health>().LowerHealth(damage, gameObject);
+            nextGarrisonAttack = Time.time + attackCooldown;
+        }
     }
 
 }

@@ -25,8 +25,8 @@ public class Garrison : PersistentMonoBehaviour
     {
         if(garrisonTarget != null)
         {
-            // Within 50 units the unit asks every frame, and UnitCapacity adds to its count on
-            // each accepted request, not once per unit.
+            // Within 50 units the unit asks to be garrisoned; an accepted unit is deactivated, so
+            // it is counted once.
             if(Vector3.Distance(transform.position, garrisonTarget.transform.position) < garrisonRange)
             {
                 garrisonTarget.GetComponent<UnitCapacity>().GarrisonUnit(gameObject, size);

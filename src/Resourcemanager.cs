@@ -76,6 +76,12 @@ public class ResourceManager : PersistentMonoBehaviour
 
     private void AddStartingResources() 
     {
+        resourceCount[eResources.wood] += startingWood;
+        resourceCount[eResources.food] += startingFood;
+        resourceCount[eResources.stone] += startingStone;
+        totalResources[eResources.wood] += startingWood;
+        totalResources[eResources.food] += startingFood;
+        totalResources[eResources.stone] += startingStone;
     }
     
     public int GetPower() 

@@ -31,7 +31,7 @@ public class SceneChanger : PersistentMonoBehaviour
 
     public void FadeToLevel(int levelIndex) 
     {
-        // Only stored; nothing shown here loads levelToLoad.
+        // Loaded by OnFadeComplete once the fade-out has finished.
         levelToLoad = levelIndex;
         FadeOut();
     }
@@ -47,6 +47,7 @@ public class SceneChanger : PersistentMonoBehaviour
     public void OnFadeComplete()
     {
         Debug.Log("Fade  out complete, loading scene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(levelToLoad);
     }
 
     public void FadeOut() 

@@ -7,7 +7,7 @@ using ZSerializer;
 /// Lets a building hold units up to maxCapacity by deactivating them, and releases them onto the
 /// NavMesh later.
 /// </summary>
-public class UnitCapacity : PersistentMonoBehaviour
+public partial class UnitCapacity : PersistentMonoBehaviour
 {
     // The maximum capacity of units building can hold
     [SerializeField] private int maxCapacity;

@@ -2,10 +2,10 @@ using ZSerializer;
 using UnityEngine;
 
 /// <summary>
-/// Holds garrisoned units as children, with the total size capped by carryingCapacity, and fires
-/// the turrets while any unit is inside.
+/// Fires the turrets while any unit is garrisoned, and releases the garrison when the building
+/// goes away.
 /// </summary>
-public class UnitCapacity : PersistentMonoBehaviour
+public partial class UnitCapacity : PersistentMonoBehaviour
 {
     [SerializeField] private int carryingCapacity;
     [SerializeField] private int currentCapacity;
@@ -15,8 +15,8 @@ public class UnitCapacity : PersistentMonoBehaviour
 
     private void OnDestroy()
     {
-        // Releases the garrisoned child units before the building goes away.
-        foreach (Transform unit in transform)
+        // Releases the garrisoned units before the building goes away.
+        foreach (GameObject unit in garrisonnedUnits)
         {
             if (unit.GetComponent<Unit>() != null)
             {
@@ -36,8 +36,8 @@ public class UnitCapacity : PersistentMonoBehaviour
             timer += Time.deltaTime;
         }
 
-        // Only children holding Movement and Attack are expected here; any other child throws.
-        foreach(Transform unit in transform)
+        // Garrisoned units hold Movement and Attack.
+        foreach(GameObject unit in garrisonnedUnits)
         {
             if (unit.gameObject != null)
             {
@@ -47,8 +47,8 @@ public class UnitCapacity : PersistentMonoBehaviour
                 {
                     if (turret != null)
                     {
-                        // Called once per unit per turret each frame, so the number of garrisoned
-                        // units multiplies the turret calls.
+                        // Called once per unit per turret each frame; the turret strikes on its own
+                        // cooldown.
                         turret.GetComponent<Attack>().AttackGarrison(garrisonDamage);
                         // The shared sound is limited to once every 2 seconds.
                         if(timer >= 2)
@@ -57,7 +57,7 @@ public class UnitCapacity : PersistentMonoBehaviour
                             timer = 0;
                         }
 
-                        if(turret.GetComponent<Attack>().CheckForTarget())
+                        if(turret.GetComponent<Attack>().HasTarget())
                         {
                             unit.GetComponent<Attack>().SetTarget(turret.GetComponent<Attack>().GetTarget());
                             // Each unit takes the first turret that has a target.
@@ -66,17 +66,6 @@ public class UnitCapacity : PersistentMonoBehaviour
                     }
                 }
             }
-        }
-    }
-
-    public void GarrisonUnit(GameObject unit, int size)
-    {
-        // Units that do not fit are ignored and stay unparented, so Garrison keeps asking for
-        // them.
-        if(currentCapacity + size <= carryingCapacity)
-        {
-            currentCapacity = currentCapacity + size;
-            unit.transform.parent = gameObject.transform;
         }
     }
 

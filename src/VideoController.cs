@@ -20,10 +20,12 @@ public class VideoController : PersistentMonoBehaviour
     private Mouse mouse;
     // A boolean to check if it is the first launch of game
     private bool firstLaunchOfSession;
+    // Set once the intro has been shown in this session
+    private static bool introShown;
 
     /// <summary>
-    /// The flag is never set true in the shown code, so after a load EndVideo always runs and the
-    /// video is skipped.
+    /// The flag is set only on the session's first Start, so after a load EndVideo always runs and
+    /// the video is skipped.
     /// </summary>
     public override void OnPostLoad()
     {
@@ -41,6 +43,8 @@ public class VideoController : PersistentMonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        firstLaunchOfSession = !introShown;
+        introShown = true;
         // Checks to see if it is the first launch of the level.
         if(!firstLaunchOfSession)
         {

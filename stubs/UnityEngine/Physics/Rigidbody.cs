@@ -1,0 +1,152 @@
+// Stand-in for UnityEngine.Rigidbody (Unity engine): a point body that integrates velocity, forces
+// and gravity each physics step; no collision response, no rotation. Its other settings are plain.
+using System;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2,
+        FreezePositionY = 4,
+        FreezePositionZ = 8,
+        FreezePosition = 14,
+        FreezeRotationX = 16,
+        FreezeRotationY = 32,
+        FreezeRotationZ = 64,
+        FreezeRotation = 112,
+        FreezeAll = 126
+    }
+
+    public enum CollisionDetectionMode
+    {
+        Discrete,
+        Continuous,
+        ContinuousDynamic,
+        ContinuousSpeculative
+    }
+
+    public enum RigidbodyInterpolation
+    {
+        None,
+        Interpolate,
+        Extrapolate
+    }
+
+    public enum ForceMode
+    {
+        Force = 0,
+        Impulse = 1,
+        VelocityChange = 2,
+        Acceleration = 5
+    }
+
+    public class Rigidbody : Component
+    {
+        // Motion state is not copied by Instantiate.
+        [NonSerialized] private Vector3 m_Velocity;
+        [NonSerialized] private Vector3 m_AngularVelocity;
+        [NonSerialized] private Vector3 m_Force;
+        private float m_Mass = 1f;
+
+        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
+        public float mass { get => m_Mass; set => m_Mass = MathF.Max(value, 1e-7f); }
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public float maxDepenetrationVelocity { get; set; } = 1e32f;
+        public RigidbodyConstraints constraints { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        public bool automaticCenterOfMass { get; set; } = true;
+        public Vector3 centerOfMass { get; set; }
+        public bool automaticInertiaTensor { get; set; } = true;
+        public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
+        public Vector3 inertiaTensor { get; set; } = Vector3.one;
+        public bool detectCollisions { get; set; } = true;
+        public RigidbodyInterpolation interpolation { get; set; }
+        public int solverIterations { get; set; } = 6;
+        public int solverVelocityIterations { get; set; } = 1;
+        public float sleepThreshold { get; set; } = 0.005f;
+        public float maxAngularVelocity { get; set; } = 7f;
+        public float maxLinearVelocity { get; set; } = 1e16f;
+        public LayerMask excludeLayers { get; set; }
+        public LayerMask includeLayers { get; set; }
+
+        /// <summary>Shorthand for the three rotation constraints.</summary>
+        public bool freezeRotation
+        {
+            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
+            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
+        }
+
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: m_Force += force; break;
+                case ForceMode.Acceleration: m_Force += force * m_Mass; break;
+                case ForceMode.Impulse: m_Velocity += force / m_Mass; break;
+                default: m_Velocity += force; break;
+            }
+        }
+
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
+        {
+            AddForce(new Vector3(x, y, z), mode);
+        }
+
+        public void MovePosition(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+        }
+
+        public void MoveRotation(Quaternion newRotation)
+        {
+            transform.rotation = newRotation;
+        }
+
+        /// <summary>One physics step: gravity, accumulated force, drag, then the position.</summary>
+        internal void Step(float dt)
+        {
+            Vector3 force = m_Force;
+            m_Force = Vector3.zero;
+            if (isKinematic)
+            {
+                return;
+            }
+            Vector3 v = m_Velocity;
+            if (useGravity)
+            {
+                v += Physics.gravity * dt;
+            }
+            v += force / m_Mass * dt;
+            if (drag > 0f)
+            {
+                v *= MathF.Max(0f, 1f - drag * dt);
+            }
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
+            {
+                v.x = 0f;
+            }
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
+            {
+                v.y = 0f;
+            }
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0)
+            {
+                v.z = 0f;
+            }
+            m_Velocity = v;
+            if (v != Vector3.zero)
+            {
+                transform.position += v * dt;
+            }
+        }
+    }
+}
