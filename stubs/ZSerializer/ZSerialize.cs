@@ -78,7 +78,7 @@ namespace ZSerializer
                 buildIndex = last;
             }
             currentScene = SceneName(buildIndex);
-            SceneManager.LoadScene(buildIndex);
+            SceneManager.LoadScene(buildIndex, mode);
         }
 
         public static void DeleteSaveFile(int buildIndex)

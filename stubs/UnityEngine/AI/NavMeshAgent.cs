@@ -57,7 +57,7 @@ namespace UnityEngine.AI
             }
         }
 
-        /// <summary>Gives the agent a path to the walkable point nearest the target; false when it is not on the navmesh.</summary>
+        /// <summary>A path to the walkable point nearest target; false when the agent is off the navmesh.</summary>
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh || !NavMesh.Nearest(target, out Vector3 p))

@@ -80,7 +80,9 @@ namespace UnityEngine
         {
             HalfExtents(out float hx, out float hy);
             float s = orthographic ? 1f : position.z;
-            return FromCameraSpace(new Vector3((position.x - 0.5f) * 2f * hx * s, (position.y - 0.5f) * 2f * hy * s, position.z));
+            float x = (position.x - 0.5f) * 2f * hx * s;
+            float y = (position.y - 0.5f) * 2f * hy * s;
+            return FromCameraSpace(new Vector3(x, y, position.z));
         }
 
         /// <summary>A ray from the near plane through the viewport point.</summary>

@@ -609,6 +609,7 @@ namespace UnityEngine
             routines.Clear();
             invokes.Clear();
             destroys.Clear();
+            assets.Clear();
             NavMesh.ClearAreas();
         }
 
@@ -616,7 +617,6 @@ namespace UnityEngine
         {
             Unload();
             scenes.Clear();
-            assets.Clear();
             pendingScene = -1;
             fixedTime = 0;
             FrameCount = 0;

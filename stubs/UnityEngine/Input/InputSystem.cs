@@ -83,7 +83,7 @@ namespace UnityEngine.InputSystem
         public ButtonControl middleButton { get; } = new ButtonControl(k => k == KeyCode.Mouse2);
         /// <summary>Any mouse button.</summary>
         public ButtonControl press { get; } = new ButtonControl(k => k >= KeyCode.Mouse0 && k <= KeyCode.Mouse2);
-        public Vector2Control position { get; } = new Vector2Control(() => new Vector2(Input.s_MousePosition.x, Input.s_MousePosition.y));
+        public Vector2Control position { get; } = new Vector2Control(() => Input.s_MousePosition);
         public Vector2Control scroll { get; } = new Vector2Control(() => new Vector2(0f, Input.s_Scroll));
     }
 }

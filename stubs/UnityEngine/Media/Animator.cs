@@ -24,6 +24,7 @@ namespace UnityEngine
 
         private sealed class PendingEvent
         {
+            public string trigger;
             public string method;
             public float remaining;
         }
@@ -51,15 +52,16 @@ namespace UnityEngine
             {
                 if (spec.trigger == name)
                 {
-                    pending.Add(new PendingEvent { method = spec.method, remaining = spec.delay });
+                    pending.Add(new PendingEvent { trigger = name, method = spec.method, remaining = spec.delay });
                 }
             }
         }
 
-        // Clears the trigger; an animation it already started (and its events) runs on.
+        // Clears the trigger; the animation it started is left, so its events no longer come.
         public void ResetTrigger(string name)
         {
             triggers.Remove(name);
+            pending.RemoveAll(p => p.trigger == name);
         }
 
         // A trigger parameter reads as a bool too: true while set.

@@ -61,7 +61,8 @@ namespace UnityEngine
             Vector3 max = -min;
             for (int i = 0; i < 8; i++)
             {
-                Vector3 corner = c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
+                Vector3 corner = c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y,
+                    (i & 4) == 0 ? -h.z : h.z);
                 Vector3 w = transform.TransformPoint(corner);
                 min = Vector3.Min(min, w);
                 max = Vector3.Max(max, w);

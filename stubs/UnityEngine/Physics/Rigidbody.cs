@@ -75,11 +75,13 @@ namespace UnityEngine
         public LayerMask excludeLayers { get; set; }
         public LayerMask includeLayers { get; set; }
 
+        private const RigidbodyConstraints Rotation = RigidbodyConstraints.FreezeRotation;
+
         /// <summary>Shorthand for the three rotation constraints.</summary>
         public bool freezeRotation
         {
-            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
-            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
+            get => (constraints & Rotation) == Rotation;
+            set => constraints = value ? constraints | Rotation : constraints & ~Rotation;
         }
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
