@@ -92,12 +92,12 @@ public class Projectile : PersistentMonoBehaviour
         Debug.Log("Deal damage");
         hitObject.GetComponent<Health>().LowerHealth(projectileDamage, shooter);
         // Parenting to the victim makes the spent projectile ride along; removing the physics
-        // components and this script stops any further hits.
+        // components and disabling this script stops any further hits and flight.
         transform.parent = hitObject.transform;
 
         Destroy(GetComponent<Rigidbody>());
         Destroy(GetComponent<CapsuleCollider>());
-        Destroy(this);
+        enabled = false;
     }
 
     IEnumerator DestroyProjectile()
@@ -105,8 +105,8 @@ public class Projectile : PersistentMonoBehaviour
         Debug.Log("waiting to destory projectile");
         yield return new WaitForSeconds(10);
         Debug.Log("destroying projectile");
-        // Also runs after a hit, since it destroys the whole object, which the component removal
-        // above does not.
+        // Also runs after a hit, since the disabled script keeps its coroutine, and it destroys
+        // the whole object, which the component removal above does not.
         Destroy(this.gameObject);
     }
 }

@@ -42,8 +42,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        // A line logged again in the next frame is a repeat: repeats are counted, not printed, and
-        // the count is printed once the line stops coming.
+        // A line logged again within two frames is a repeat (fixed steps skip frames): repeats are
+        // counted, not printed, and the count is printed once the line stops coming.
         private static readonly Dictionary<string, int> lastFrame = new Dictionary<string, int>();
         private static readonly Dictionary<string, int> repeats = new Dictionary<string, int>();
 
@@ -69,7 +69,7 @@ namespace UnityEngine
         private static void Write(string line)
         {
             int frame = Engine.FrameCount;
-            if (lastFrame.TryGetValue(line, out int seen) && seen >= frame - 1)
+            if (lastFrame.TryGetValue(line, out int seen) && seen >= frame - 2)
             {
                 repeats[line] = repeats.GetValueOrDefault(line) + 1;
             }
@@ -85,7 +85,7 @@ namespace UnityEngine
             int frame = Engine.FrameCount;
             foreach (KeyValuePair<string, int> entry in new List<KeyValuePair<string, int>>(lastFrame))
             {
-                if (entry.Value < frame - 1)
+                if (entry.Value < frame - 2)
                 {
                     Flush(entry.Key);
                     lastFrame.Remove(entry.Key);
