@@ -42,8 +42,7 @@ public static class GameScene
         MusicManager musicManager = music.AddComponent<MusicManager>();
         Set(musicManager, "music", new List<AudioClip> { Clip("Music_Village", 8), Clip("Music_Fjord", 8) });
         Set(musicManager, "actionMusic", new List<AudioClip> { Clip("Music_Battle", 8) });
-        // Without the level-loading event: here the fade-out only covers saving and loading.
-        Fader(Obj("SceneChanger").AddComponent<SceneChanger>(), false);
+        Fader(Obj("SceneChanger").AddComponent<SceneChanger>());
 
         // Camera rig: an orthographic camera looking down at the map from the south.
         GameObject rig = Obj("CameraRig");
