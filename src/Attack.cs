@@ -200,10 +200,11 @@ public class Attack : PersistentMonoBehaviour
         {
             if (attackTarget != null)
             {
+                // Before the strike, so a killing blow's StopActionMusic is not undone.
+                musicManager.PlayActionMusic();
                 // Melee damage assumes the target has a Health component.
                 attackTarget.GetComponent<Health>().LowerHealth(attackDamage, gameObject);
             }
-            musicManager.PlayActionMusic();
             if(sfxManager != null)
             {
                 sfxManager.PlaySoundEffect(0);

@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+public class CombatTests : GameTest
+{
+    private const string SelectWorkers = "point -6 0 9\npress left\nframes 1\npoint 2 0 4\nframes 2\nrelease left\nframes 1";
+    private const string SelectTwoWorkers = "point -5 0 9\npress left\nframes 1\npoint -1 0 4\nframes 2\nrelease left\nframes 1";
+
+    public CombatTests()
+    {
+        Run("ui Btn_Play\nui Btn_NewGame\nwait 1.2\nframes 2");
+    }
+
+    private static bool WaitUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.25f)
+        {
+            Run("wait 0.25");
+        }
+        return done();
+    }
+
+    private static GameObject Raider(float x, float z)
+    {
+        GameObject prefab = Field<GameObject>(Get<EnemySettlement>("EnemySettlement"), "enemy");
+        GameObject raider = UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.identity);
+        raider.name = "Raider" + x + "," + z;
+        return raider;
+    }
+
+    // Neither wanders nor seeks foes: it only fights back.
+    private static GameObject Still(GameObject raider)
+    {
+        raider.GetComponent<RandomMovement>().enabled = false;
+        SetField(raider.GetComponent<AgroRange>(), "agroRange", 0f);
+        return raider;
+    }
+
+    // Archers unlock above power 200; the match starts at 200.
+    private static GameObject Archer(float x, float z)
+    {
+        Manager<UnlockItems>().UnlockItem(0);
+        Run("click left Longhouse\nui Btn_TrainArcher\nframes 2");
+        GameObject archer = Find("Archer(Clone)");
+        archer.transform.position = new Vector3(x, 0, z);
+        return archer;
+    }
+
+    private static Projectile Arrow()
+    {
+        return UnityEngine.Object.FindObjectOfType<Projectile>();
+    }
+
+    private static int Health(GameObject go)
+    {
+        return Field<int>(go.GetComponent<Health>(), "health");
+    }
+
+    private static List<GameObject> Garrisoned()
+    {
+        return Field<List<GameObject>>(Get<UnitCapacity>("Boat"), "garrisonnedUnits");
+    }
+
+    private bool Saved()
+    {
+        return File.Exists(Path.Combine(SaveFolder, "scene_1.json"));
+    }
+
+    [Fact]
+    public void AWorkerKillsARaiderThatStrikesBackAndRegularMusicReturns()
+    {
+        AudioSource music = Get<AudioSource>("MusicManager");
+        GameObject raider = Still(Find("Raider"));
+
+        Run("click left Worker3\nclick right Raider\nframes 2");
+        Assert.Equal("Music_Battle", music.clip.name);
+        Assert.True(WaitUntil(() => raider == null, 40));
+
+        Assert.True(Health(Find("Worker3")) < 100);
+        Assert.DoesNotContain(Manager<UnitManager>().Enemies, e => e == null);
+        Assert.False(Field<bool>(Get<MusicManager>("MusicManager"), "actionMusicPlaying"));
+        Run("wait 4.5");
+        Assert.Equal("Music_Battle", music.clip.name);
+        Run("wait 1");
+        Assert.Contains(music.clip, Field<List<AudioClip>>(Get<MusicManager>("MusicManager"), "music"));
+    }
+
+    [Fact]
+    public void AnArrowShotFromBeyondTenHitsSticksVanishesAndDrawsNoCounterattack()
+    {
+        Archer(25, -15);
+        GameObject raider = Still(Raider(25, -4));
+        SetField(raider.GetComponent<Health>(), "health", 1000);
+
+        Run("click left Archer(Clone)\nclick right " + raider.name);
+        Assert.True(WaitUntil(() => Arrow() != null, 5));
+        Projectile arrow = Arrow();
+        Assert.True(WaitUntil(() => Health(raider) < 1000, 2));
+
+        Assert.Equal(985, Health(raider));
+        Assert.Equal(raider.transform, arrow.transform.parent);
+        Assert.Null(raider.GetComponent<Attack>().GetTarget());
+        Run("wait 10");
+        Assert.True(arrow == null);
+    }
+
+    [Fact]
+    public void AnArcherWithABlockedLineHoldsFireAndClosesIn()
+    {
+        GameObject archer = Archer(25, -15);
+        SetField(archer.GetComponent<Attack>(), "timer", 4f);
+        GameObject raider = Still(Raider(25, -4));
+        Still(Raider(25, -9.5f));
+
+        Run("click left Archer(Clone)\nclick right " + raider.name + "\nwait 1");
+
+        Assert.Null(Arrow());
+        Assert.True(archer.transform.position.z > -14);
+    }
+
+    [Fact]
+    public void IdleUnitsAndRaidersPickTheNearestFoeAndWanderersRoam()
+    {
+        GameObject near = Raider(-2, 10);
+        Raider(-2, 17);
+        GameObject wanderer = Find("Raider");
+        Vector3 start = wanderer.transform.position;
+
+        Run("wait 5.5");
+
+        Assert.All(new[] { "Worker1", "Worker2", "Worker3" }, w => Assert.Equal(near, Get<Attack>(w).GetTarget()));
+        Assert.Contains(near.GetComponent<Attack>().GetTarget(), Manager<UnitManager>().Units);
+        Assert.True(Vector3.Distance(start, wanderer.transform.position) > 0.5f);
+        Assert.True(NavMesh.SamplePosition(wanderer.GetComponent<NavMeshAgent>().destination, out _, 0.01f, 1));
+    }
+
+    [Fact]
+    public void RaidersSpawnByPowerAndAFullWaveMarchesOnTheLonghouse()
+    {
+        EnemySettlement camp = Get<EnemySettlement>("EnemySettlement");
+        SetField(camp, "enemyCountToAttack", 2);
+        List<GameObject> enemies = Manager<UnitManager>().Enemies;
+        int before = enemies.Count;
+
+        Assert.True(WaitUntil(() => enemies.Count == before + 2, 20));
+
+        Assert.All(enemies.Skip(before), r => Assert.Equal(Find("Longhouse"), r.GetComponent<Attack>().GetTarget()));
+        Assert.InRange(Field<int>(camp, "enemyCountToAttack"), 25, 29);
+        Assert.Equal(new[] { 3, 8 }, new[] { Field<int>(camp, "minSpawnInterval"), Field<int>(camp, "maxSpawnInterval") });
+    }
+
+    [Fact]
+    public void AWaveThatOvershootsItsCountNeverMarches()
+    {
+        EnemySettlement camp = Get<EnemySettlement>("EnemySettlement");
+        List<GameObject> wave = Field<List<GameObject>>(camp, "enemies");
+        Assert.True(WaitUntil(() => wave.Count == 2, 20));
+
+        SetField(camp, "enemyCountToAttack", 1);
+        Run("wait 1");
+
+        Assert.Equal(2, wave.Count);
+        Assert.All(wave, r => Assert.Null(r.GetComponent<Attack>().GetTarget()));
+    }
+
+    [Fact]
+    public void AgroIgnoresFoesBeyondOneHundredWhateverItsRange()
+    {
+        GameObject worker = Find("Worker1");
+        SetField(worker.GetComponent<AgroRange>(), "agroRange", 500f);
+        worker.transform.position = new Vector3(-49, 0, -49);
+
+        Run("wait 6");
+
+        Assert.All(Manager<UnitManager>().Enemies, e => Assert.True(Vector3.Distance(e.transform.position, worker.transform.position) > 100));
+        Assert.Null(worker.GetComponent<Attack>().GetTarget());
+    }
+
+    [Fact]
+    public void AMannedBoatFightsWithItsTurretsAndUnloadsOntoLand()
+    {
+        GameObject[] workers = { Find("Worker1"), Find("Worker2") };
+        Run(SelectTwoWorkers + "\nclick right Boat");
+        Assert.True(WaitUntil(() => workers.All(w => !w.activeSelf), 10));
+        Assert.Equal(workers.OrderBy(w => w.name), Garrisoned().OrderBy(w => w.name));
+
+        GameObject raider = Raider(38, -15);
+        Assert.True(WaitUntil(() => Health(raider) < 30, 10));
+        Assert.Equal(20, Health(raider));
+        Assert.True(WaitUntil(() => raider == null, 20));
+
+        Run("click left Boat\nui Btn_Unload");
+        Assert.Empty(Garrisoned());
+        Assert.All(workers, w => Assert.True(w.activeSelf));
+        Assert.All(workers, w => Assert.Equal(Find("Boat").transform.position, w.transform.position));
+    }
+
+    [Fact]
+    public void ABoatRefusesTheUnitThatWouldFillItAndClearsItsTargets()
+    {
+        Run(SelectWorkers + "\nclick right Boat");
+        Assert.True(WaitUntil(() => Garrisoned().Count == 2, 10));
+        Run("wait 1");
+        GameObject refused = Manager<UnitManager>().Units.Single(u => u.GetComponent<Garrison>() != null && !Garrisoned().Contains(u));
+
+        Assert.True(refused.activeSelf);
+        Assert.Null(Field<GameObject>(refused.GetComponent<Garrison>(), "garrisonTarget"));
+        Assert.Null(Field<GameObject>(refused.GetComponent<Movement>(), "target"));
+    }
+
+    [Fact]
+    public void ABoatDestroyedAtSeaReleasesItsGarrisonOntoWalkableGround()
+    {
+        GameObject boat = Find("Boat");
+        GameObject[] workers = { Find("Worker1"), Find("Worker2") };
+        Run(SelectTwoWorkers + "\nclick right Boat");
+        Assert.True(WaitUntil(() => Garrisoned().Count == 2, 10));
+        boat.transform.position = new Vector3(45, 0, -70);
+        Array.ForEach(workers, w => w.transform.position = boat.transform.position);
+
+        boat.GetComponent<Health>().LowerHealth(200, Find("Raider"));
+        Run("frames 2");
+
+        Assert.DoesNotContain(Manager<UnitManager>().Boats, b => b == null);
+        Assert.All(workers, w => Assert.True(w.activeInHierarchy));
+        Assert.All(workers, w => Assert.True(NavMesh.SamplePosition(w.transform.position, out _, 0.01f, 1)));
+    }
+
+    [Fact]
+    public void DestroyingTheEnemySettlementWinsStopsTimeAndDeletesTheSave()
+    {
+        Run("ui Btn_Save\nframes 2");
+        Assert.True(Saved());
+        GameObject camp = Find("EnemySettlement");
+
+        Run(SelectWorkers + "\nclick right EnemySettlement");
+        Assert.True(WaitUntil(() => camp == null, 60));
+
+        Assert.Equal("Victory", Text("Txt_EndTitle"));
+        Assert.True(Find("EndGameScreen").activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Saved());
+    }
+
+    [Fact]
+    public void ARaiderRazingTheLonghouseLosesTheMatchAndDeletesTheSave()
+    {
+        Run("ui Btn_Save\nframes 2");
+        GameObject longhouse = Find("Longhouse");
+        SetField(longhouse.GetComponent<Health>(), "health", 10);
+        Raider(-18, -8);
+
+        Assert.True(WaitUntil(() => longhouse == null, 30));
+
+        Assert.Equal("You lost", Text("Txt_EndTitle"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Saved());
+    }
+}
