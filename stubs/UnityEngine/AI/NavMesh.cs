@@ -38,17 +38,17 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
-        private static readonly List<(Vector3 center, Vector2 size)> s_Areas = new List<(Vector3, Vector2)>();
+        private static readonly List<(Vector3 center, Vector2 size)> areas = new List<(Vector3, Vector2)>();
 
         /// <summary>Host API: a walkable rectangle in XZ at center.y; size.x along X, size.y along Z.</summary>
         public static void AddWalkableArea(Vector3 center, Vector2 size)
         {
-            s_Areas.Add((center, size));
+            areas.Add((center, size));
         }
 
         public static void ClearAreas()
         {
-            s_Areas.Clear();
+            areas.Clear();
         }
 
         public static int GetAreaFromName(string areaName)
@@ -84,7 +84,7 @@ namespace UnityEngine.AI
         {
             nearest = p;
             float best = float.PositiveInfinity;
-            foreach (var (c, s) in s_Areas)
+            foreach (var (c, s) in areas)
             {
                 Vector3 q = new Vector3(
                     Math.Clamp(p.x, c.x - s.x * 0.5f, c.x + s.x * 0.5f),
@@ -103,7 +103,7 @@ namespace UnityEngine.AI
         /// <summary>True when p lies over a walkable rectangle within the height tolerance.</summary>
         internal static bool IsOnMesh(Vector3 p, float tolerance)
         {
-            foreach (var (c, s) in s_Areas)
+            foreach (var (c, s) in areas)
             {
                 if (MathF.Abs(p.x - c.x) <= s.x * 0.5f && MathF.Abs(p.z - c.z) <= s.y * 0.5f
                     && MathF.Abs(p.y - c.y) <= tolerance)

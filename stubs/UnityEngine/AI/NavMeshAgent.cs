@@ -21,25 +21,25 @@ namespace UnityEngine.AI
         public int areaMask { get; set; } = NavMesh.AllAreas;
 
         // Runtime path state, not copied by Instantiate.
-        [NonSerialized] private bool m_HasPath;
-        [NonSerialized] private Vector3 m_Destination;
-        [NonSerialized] private Vector3 m_Velocity;
-        [NonSerialized] private bool m_IsStopped;
+        [NonSerialized] private bool pathSet;
+        [NonSerialized] private Vector3 destinationPoint;
+        [NonSerialized] private Vector3 moveVelocity;
+        [NonSerialized] private bool stopped;
 
-        public bool hasPath => m_HasPath;
+        public bool hasPath => pathSet;
         public bool pathPending => false;
-        public bool isStopped { get => m_IsStopped; set => m_IsStopped = value; }
-        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public bool isStopped { get => stopped; set => stopped = value; }
+        public Vector3 velocity { get => moveVelocity; set => moveVelocity = value; }
 
         /// <summary>Where the path ends; without a path, the agent's own position.</summary>
         public Vector3 destination
         {
-            get => m_HasPath ? m_Destination : transform.position;
+            get => pathSet ? destinationPoint : transform.position;
             set => SetDestination(value);
         }
 
         /// <summary>Distance left along the path; 0 without a path (and after arriving).</summary>
-        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
+        public float remainingDistance => pathSet ? Vector3.Distance(transform.position, destinationPoint) : 0f;
 
         public bool isOnNavMesh => isActiveAndEnabled && NavMesh.IsOnMesh(transform.position, HeightTolerance);
 
@@ -48,9 +48,9 @@ namespace UnityEngine.AI
             get
             {
                 NavMeshPath p = new NavMeshPath();
-                if (m_HasPath)
+                if (pathSet)
                 {
-                    p.corners = new[] { transform.position, m_Destination };
+                    p.corners = new[] { transform.position, destinationPoint };
                     p.status = NavMeshPathStatus.PathComplete;
                 }
                 return p;
@@ -64,15 +64,15 @@ namespace UnityEngine.AI
             {
                 return false;
             }
-            m_Destination = p;
-            m_HasPath = true;
+            destinationPoint = p;
+            pathSet = true;
             return true;
         }
 
         public void ResetPath()
         {
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
+            pathSet = false;
+            moveVelocity = Vector3.zero;
         }
 
         /// <summary>Moves the agent to the walkable point nearest newPosition, dropping its path.</summary>
@@ -101,20 +101,20 @@ namespace UnityEngine.AI
 
         private void Step(float dt)
         {
-            if (!m_HasPath || m_IsStopped || dt <= 0f)
+            if (!pathSet || stopped || dt <= 0f)
             {
-                m_Velocity = Vector3.zero;
+                moveVelocity = Vector3.zero;
                 return;
             }
             Vector3 pos = transform.position;
             float stop = MathF.Max(0f, stoppingDistance);
-            float dist = Vector3.Distance(pos, m_Destination);
+            float dist = Vector3.Distance(pos, destinationPoint);
             if (dist <= stop + 1e-3f)
             {
                 ResetPath();
                 return;
             }
-            Vector3 next = pos + (m_Destination - pos) / dist * MathF.Min(speed * dt, dist - stop);
+            Vector3 next = pos + (destinationPoint - pos) / dist * MathF.Min(speed * dt, dist - stop);
             if (NavMesh.Nearest(next, out Vector3 ground))
             {
                 next = ground;
@@ -132,8 +132,8 @@ namespace UnityEngine.AI
                 transform.rotation = Quaternion.LookRotation(flat.normalized);
             }
             transform.position = next;
-            m_Velocity = moved / dt;
-            if (Vector3.Distance(next, m_Destination) <= stop + 1e-3f)
+            moveVelocity = moved / dt;
+            if (Vector3.Distance(next, destinationPoint) <= stop + 1e-3f)
             {
                 ResetPath();
             }

@@ -6,13 +6,13 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        private float m_FieldOfView = 60f;
+        private float fieldOfViewValue = 60f;
 
         /// <summary>Vertical field of view in degrees.</summary>
         public float fieldOfView
         {
-            get => m_FieldOfView;
-            set => m_FieldOfView = Math.Clamp(value, 1e-5f, 179f);
+            get => fieldOfViewValue;
+            set => fieldOfViewValue = Math.Clamp(value, 1e-5f, 179f);
         }
 
         public bool orthographic { get; set; }

@@ -40,7 +40,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        private static readonly Resolution[] s_Modes =
+        private static readonly Resolution[] modes =
         {
             new Resolution(1280, 720, 60),
             new Resolution(1600, 900, 60),
@@ -55,7 +55,7 @@ namespace UnityEngine
         public static Resolution currentResolution => new Resolution(width, height, 60);
 
         /// <summary>The display's modes, smallest first (a fresh copy each time).</summary>
-        public static Resolution[] resolutions => (Resolution[])s_Modes.Clone();
+        public static Resolution[] resolutions => (Resolution[])modes.Clone();
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -67,21 +67,21 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static readonly string[] s_Names = { "Low", "Medium", "High" };
-        private static int s_Level = 2;
+        private static readonly string[] levelNames = { "Low", "Medium", "High" };
+        private static int level = 2;
 
-        public static string[] names => (string[])s_Names.Clone();
+        public static string[] names => (string[])levelNames.Clone();
 
         public static int GetQualityLevel()
         {
-            return s_Level;
+            return level;
         }
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
         {
-            if (index >= 0 && index < s_Names.Length)
+            if (index >= 0 && index < levelNames.Length)
             {
-                s_Level = index;
+                level = index;
             }
         }
     }

@@ -35,19 +35,19 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static Vector3 s_MousePosition;
-        internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        internal static readonly List<(KeyCode key, bool press)> s_Pending = new List<(KeyCode, bool)>();
-        internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-        internal static float s_Scroll;
-        internal static float s_PendingScroll;
+        internal static Vector3 pointer;
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        internal static readonly List<(KeyCode key, bool press)> pending = new List<(KeyCode, bool)>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static float scroll;
+        internal static float pendingScroll;
 
-        public static Vector3 mousePosition => s_MousePosition;
-        public static Vector2 mouseScrollDelta => new Vector2(0f, s_Scroll);
-        public static bool anyKey => s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
+        public static Vector3 mousePosition => pointer;
+        public static Vector2 mouseScrollDelta => new Vector2(0f, scroll);
+        public static bool anyKey => held.Count > 0;
+        public static bool anyKeyDown => down.Count > 0;
 
         /// <summary>
         /// "Mouse ScrollWheel" is this frame's scroll; other axes are what the host set, and
@@ -57,9 +57,9 @@ namespace UnityEngine
         {
             if (axisName == "Mouse ScrollWheel")
             {
-                return s_Scroll;
+                return scroll;
             }
-            s_Axes.TryGetValue(axisName, out float value);
+            axes.TryGetValue(axisName, out float value);
             if (axisName == "Horizontal")
             {
                 value += KeyAxis(KeyCode.RightArrow, KeyCode.D) - KeyAxis(KeyCode.LeftArrow, KeyCode.A);
@@ -82,12 +82,12 @@ namespace UnityEngine
 
         private static float KeyAxis(KeyCode a, KeyCode b)
         {
-            return s_Held.Contains(a) || s_Held.Contains(b) ? 1f : 0f;
+            return held.Contains(a) || held.Contains(b) ? 1f : 0f;
         }
 
-        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(MouseKey(button));
         public static bool GetMouseButtonDown(int button) => GetKeyDown(MouseKey(button));
         public static bool GetMouseButtonUp(int button) => GetKeyUp(MouseKey(button));
@@ -100,25 +100,25 @@ namespace UnityEngine
         /// <summary>Start of a frame: last frame's edges end, the host's pending changes become this frame's.</summary>
         internal static void BeginFrame()
         {
-            s_Down.Clear();
-            s_Up.Clear();
-            foreach (var (key, press) in s_Pending)
+            down.Clear();
+            up.Clear();
+            foreach (var (key, press) in pending)
             {
                 if (press)
                 {
-                    if (s_Held.Add(key))
+                    if (held.Add(key))
                     {
-                        s_Down.Add(key);
+                        down.Add(key);
                     }
                 }
-                else if (s_Held.Remove(key))
+                else if (held.Remove(key))
                 {
-                    s_Up.Add(key);
+                    up.Add(key);
                 }
             }
-            s_Pending.Clear();
-            s_Scroll = s_PendingScroll;
-            s_PendingScroll = 0f;
+            pending.Clear();
+            scroll = pendingScroll;
+            pendingScroll = 0f;
         }
     }
 
@@ -130,41 +130,41 @@ namespace UnityEngine
     {
         public static void SetMousePosition(float x, float y)
         {
-            Input.s_MousePosition = new Vector3(x, y, 0f);
+            Input.pointer = new Vector3(x, y, 0f);
         }
 
         /// <summary>name: "left", "right", "middle" or a KeyCode name (any case); unknown names throw.</summary>
         public static void Press(string name)
         {
-            Input.s_Pending.Add((ParseKey(name), true));
+            Input.pending.Add((ParseKey(name), true));
         }
 
         public static void Release(string name)
         {
-            Input.s_Pending.Add((ParseKey(name), false));
+            Input.pending.Add((ParseKey(name), false));
         }
 
         public static void SetAxis(string axis, float value)
         {
-            Input.s_Axes[axis] = value;
+            Input.axes[axis] = value;
         }
 
         /// <summary>Adds to the scroll of the next frame (one frame only).</summary>
         public static void Scroll(float value)
         {
-            Input.s_PendingScroll += value;
+            Input.pendingScroll += value;
         }
 
         public static void Reset()
         {
-            Input.s_MousePosition = Vector3.zero;
-            Input.s_Held.Clear();
-            Input.s_Down.Clear();
-            Input.s_Up.Clear();
-            Input.s_Pending.Clear();
-            Input.s_Axes.Clear();
-            Input.s_Scroll = 0f;
-            Input.s_PendingScroll = 0f;
+            Input.pointer = Vector3.zero;
+            Input.held.Clear();
+            Input.down.Clear();
+            Input.up.Clear();
+            Input.pending.Clear();
+            Input.axes.Clear();
+            Input.scroll = 0f;
+            Input.pendingScroll = 0f;
         }
 
         public static bool TryParseKey(string name, out KeyCode key)

@@ -9,16 +9,16 @@ namespace UnityEngine.InputSystem.Controls
     /// <summary>A button made of the keys (or mouse buttons) that match a predicate.</summary>
     public class ButtonControl
     {
-        private readonly Func<KeyCode, bool> m_Match;
+        private readonly Func<KeyCode, bool> match;
 
         internal ButtonControl(Func<KeyCode, bool> match)
         {
-            m_Match = match;
+            this.match = match;
         }
 
-        public bool isPressed => Input.s_Held.Any(m_Match);
-        public bool wasPressedThisFrame => Input.s_Down.Any(m_Match);
-        public bool wasReleasedThisFrame => Input.s_Up.Any(m_Match);
+        public bool isPressed => Input.held.Any(match);
+        public bool wasPressedThisFrame => Input.down.Any(match);
+        public bool wasReleasedThisFrame => Input.up.Any(match);
 
         public float ReadValue()
         {
@@ -45,16 +45,16 @@ namespace UnityEngine.InputSystem.Controls
 
     public class Vector2Control
     {
-        private readonly Func<Vector2> m_Read;
+        private readonly Func<Vector2> read;
 
         internal Vector2Control(Func<Vector2> read)
         {
-            m_Read = read;
+            this.read = read;
         }
 
         public Vector2 ReadValue()
         {
-            return m_Read();
+            return read();
         }
     }
 }
@@ -83,7 +83,7 @@ namespace UnityEngine.InputSystem
         public ButtonControl middleButton { get; } = new ButtonControl(k => k == KeyCode.Mouse2);
         /// <summary>Any mouse button.</summary>
         public ButtonControl press { get; } = new ButtonControl(k => k >= KeyCode.Mouse0 && k <= KeyCode.Mouse2);
-        public Vector2Control position { get; } = new Vector2Control(() => Input.s_MousePosition);
-        public Vector2Control scroll { get; } = new Vector2Control(() => new Vector2(0f, Input.s_Scroll));
+        public Vector2Control position { get; } = new Vector2Control(() => Input.pointer);
+        public Vector2Control scroll { get; } = new Vector2Control(() => new Vector2(0f, Input.scroll));
     }
 }

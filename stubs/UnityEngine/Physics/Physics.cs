@@ -173,7 +173,7 @@ namespace UnityEngine
             public bool trigger;
         }
 
-        private static Dictionary<(int, int), Contact> s_Contacts;
+        private static Dictionary<(int, int), Contact> contacts;
 
         /// <summary>
         /// One step: non-kinematic bodies move, then overlapping collider pairs (one side with a
@@ -226,8 +226,8 @@ namespace UnityEngine
                 }
             }
 
-            Dictionary<(int, int), Contact> before = s_Contacts ?? new Dictionary<(int, int), Contact>();
-            s_Contacts = now;
+            Dictionary<(int, int), Contact> before = contacts ?? new Dictionary<(int, int), Contact>();
+            contacts = now;
             foreach (var kv in now)
             {
                 bool persisting = before.TryGetValue(kv.Key, out Contact old) && old.trigger == kv.Value.trigger;

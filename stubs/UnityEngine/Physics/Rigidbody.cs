@@ -45,14 +45,14 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         // Motion state is not copied by Instantiate.
-        [NonSerialized] private Vector3 m_Velocity;
-        [NonSerialized] private Vector3 m_AngularVelocity;
-        [NonSerialized] private Vector3 m_Force;
-        private float m_Mass = 1f;
+        [NonSerialized] private Vector3 velocityValue;
+        [NonSerialized] private Vector3 angularVelocityValue;
+        [NonSerialized] private Vector3 pendingForce;
+        private float massValue = 1f;
 
-        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
-        public float mass { get => m_Mass; set => m_Mass = MathF.Max(value, 1e-7f); }
+        public Vector3 velocity { get => velocityValue; set => velocityValue = value; }
+        public Vector3 angularVelocity { get => angularVelocityValue; set => angularVelocityValue = value; }
+        public float mass { get => massValue; set => massValue = MathF.Max(value, 1e-7f); }
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
@@ -91,10 +91,10 @@ namespace UnityEngine
         {
             switch (mode)
             {
-                case ForceMode.Force: m_Force += force; break;
-                case ForceMode.Acceleration: m_Force += force * m_Mass; break;
-                case ForceMode.Impulse: m_Velocity += force / m_Mass; break;
-                default: m_Velocity += force; break;
+                case ForceMode.Force: pendingForce += force; break;
+                case ForceMode.Acceleration: pendingForce += force * massValue; break;
+                case ForceMode.Impulse: velocityValue += force / massValue; break;
+                default: velocityValue += force; break;
             }
         }
 
@@ -116,18 +116,18 @@ namespace UnityEngine
         /// <summary>One physics step: gravity, accumulated force, drag, then the position.</summary>
         internal void Step(float dt)
         {
-            Vector3 force = m_Force;
-            m_Force = Vector3.zero;
+            Vector3 force = pendingForce;
+            pendingForce = Vector3.zero;
             if (isKinematic)
             {
                 return;
             }
-            Vector3 v = m_Velocity;
+            Vector3 v = velocityValue;
             if (useGravity)
             {
                 v += Physics.gravity * dt;
             }
-            v += force / m_Mass * dt;
+            v += force / massValue * dt;
             if (drag > 0f)
             {
                 v *= MathF.Max(0f, 1f - drag * dt);
@@ -144,7 +144,7 @@ namespace UnityEngine
             {
                 v.z = 0f;
             }
-            m_Velocity = v;
+            velocityValue = v;
             if (v != Vector3.zero)
             {
                 transform.position += v * dt;
