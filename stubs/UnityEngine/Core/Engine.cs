@@ -624,6 +624,8 @@ namespace UnityEngine
             ActiveSceneIndex = -1;
             Time.Reset();
             HostInput.Reset();
+            Screen.SetResolution(1920, 1080, true);
+            QualitySettings.SetQualityLevel(2);
         }
 
         // Continuations of awaits in game code run on the loop's thread, drained each frame.
