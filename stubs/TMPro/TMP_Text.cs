@@ -12,7 +12,6 @@ namespace TMPro
     {
         public string text = "";
         public Color color = Color.white;
-        public float fontSize = 36f;
     }
 
     public class TextMeshProUGUI : TMP_Text

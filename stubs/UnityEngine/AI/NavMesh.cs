@@ -27,11 +27,6 @@ namespace UnityEngine.AI
         public Vector3[] corners { get; internal set; } = Array.Empty<Vector3>();
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 
-        public void ClearCorners()
-        {
-            corners = Array.Empty<Vector3>();
-            status = NavMeshPathStatus.PathInvalid;
-        }
     }
 
     public static class NavMesh

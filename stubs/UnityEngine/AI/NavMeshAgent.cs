@@ -11,12 +11,9 @@ namespace UnityEngine.AI
         internal const float HeightTolerance = 0.5f;
 
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public bool autoBraking { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public int areaMask { get; set; } = NavMesh.AllAreas;
 
@@ -26,9 +23,6 @@ namespace UnityEngine.AI
         [NonSerialized] private Vector3 moveVelocity;
         [NonSerialized] private bool stopped;
 
-        public bool hasPath => pathSet;
-        public bool pathPending => false;
-        public bool isStopped { get => stopped; set => stopped = value; }
         public Vector3 velocity { get => moveVelocity; set => moveVelocity = value; }
 
         /// <summary>Where the path ends; without a path, the agent's own position.</summary>
@@ -73,18 +67,6 @@ namespace UnityEngine.AI
         {
             pathSet = false;
             moveVelocity = Vector3.zero;
-        }
-
-        /// <summary>Moves the agent to the walkable point nearest newPosition, dropping its path.</summary>
-        public bool Warp(Vector3 newPosition)
-        {
-            if (!NavMesh.Nearest(newPosition, out Vector3 p))
-            {
-                return false;
-            }
-            transform.position = p;
-            ResetPath();
-            return true;
         }
 
         /// <summary>Moves every enabled agent on an active object that has a path (called by the loop).</summary>

@@ -110,11 +110,6 @@ namespace UnityEngine
             return go.sceneRoot;
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            return roots.IndexOf(go);
-        }
-
         // Components on the scene's objects, depth first; inactive subtrees only when asked.
         public static IEnumerable<T> AllComponents<T>(bool includeInactive)
         {
@@ -487,11 +482,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
             invokes.Add((owner, method, Time.time + delay));
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner)
-        {
-            invokes.RemoveAll(i => i.owner == owner);
         }
 
         private static void RunTimers(int frame)

@@ -158,10 +158,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex;
         public string name;
 
-        public bool IsValid()
-        {
-            return buildIndex >= 0;
-        }
     }
 
     public static class SceneManager

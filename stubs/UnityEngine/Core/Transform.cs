@@ -157,11 +157,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? Engine.RootIndex(gameObject) : parentTransform.children.IndexOf(this);
-        }
-
         public Transform Find(string childName)
         {
             return children.Find(c => c.name == childName);
@@ -188,11 +183,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)

@@ -45,9 +45,7 @@ namespace UnityEngine
         internal static float pendingScroll;
 
         public static Vector3 mousePosition => pointer;
-        public static Vector2 mouseScrollDelta => new Vector2(0f, scroll);
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         /// <summary>
         /// "Mouse ScrollWheel" is this frame's scroll; other axes are what the host set, and
@@ -73,11 +71,6 @@ namespace UnityEngine
                 return value;
             }
             return Math.Clamp(value, -1f, 1f);
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
         }
 
         private static float KeyAxis(KeyCode a, KeyCode b)

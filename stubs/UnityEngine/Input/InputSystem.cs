@@ -67,11 +67,7 @@ namespace UnityEngine.InputSystem
 
         public AnyKeyControl anyKey { get; } = new AnyKeyControl();
         public KeyControl escapeKey { get; } = new KeyControl(KeyCode.Escape);
-        public KeyControl spaceKey { get; } = new KeyControl(KeyCode.Space);
-        public KeyControl enterKey { get; } = new KeyControl(KeyCode.Return);
         public KeyControl rKey { get; } = new KeyControl(KeyCode.R);
-        public KeyControl leftShiftKey { get; } = new KeyControl(KeyCode.LeftShift);
-        public KeyControl rightShiftKey { get; } = new KeyControl(KeyCode.RightShift);
     }
 
     public class Mouse

@@ -61,13 +61,6 @@ namespace UnityEngine
             SetMinMax(Vector3.Min(min, bounds.min), Vector3.Max(max, bounds.max));
         }
 
-        // Touching boxes intersect.
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 aLo = min, aHi = max, bLo = bounds.min, bHi = bounds.max;
-            return aLo.x <= bHi.x && aHi.x >= bLo.x && aLo.y <= bHi.y && aHi.y >= bLo.y && aLo.z <= bHi.z && aHi.z >= bLo.z;
-        }
-
         public bool IntersectRay(Ray ray) => IntersectRay(ray, out float _);
 
         // Slab test. distance is where the ray enters the box; it is negative when the ray starts
@@ -102,13 +95,6 @@ namespace UnityEngine
             }
             distance = tMin;
             return true;
-        }
-
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
         }
 
         public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;

@@ -15,8 +15,6 @@ namespace UnityEngine
             this.direction = direction.normalized;
         }
 
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
-
         public override string ToString() => "Origin: " + origin + ", Dir: " + direction;
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.Video
     {
         public string url;
         public bool playOnAwake = true;
-        public bool isLooping;
 
         [NonSerialized] private bool playing;
         [NonSerialized] private bool paused;

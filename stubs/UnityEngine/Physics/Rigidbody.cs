@@ -103,16 +103,6 @@ namespace UnityEngine
             AddForce(new Vector3(x, y, z), mode);
         }
 
-        public void MovePosition(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-        }
-
-        public void MoveRotation(Quaternion newRotation)
-        {
-            transform.rotation = newRotation;
-        }
-
         /// <summary>One physics step: gravity, accumulated force, drag, then the position.</summary>
         internal void Step(float dt)
         {

@@ -43,11 +43,6 @@ namespace UnityEngine
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public bool isEmpty
-        {
-            get { return colors.Count == 0 && floats.Count == 0; }
-        }
-
         public void SetColor(string name, Color value)
         {
             colors[name] = value;
@@ -133,11 +128,6 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color)
         {
             pixels[Index(x, y)] = color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return pixels[Index(x, y)];
         }
 
         public void Apply()

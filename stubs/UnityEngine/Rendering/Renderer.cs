@@ -103,11 +103,6 @@ namespace UnityEngine
             set { sharedMaterials = value; }
         }
 
-        public bool HasPropertyBlock()
-        {
-            return propertyBlock != null;
-        }
-
         // Fills `properties` with the renderer's block (emptied when it has none).
         public void GetPropertyBlock(MaterialPropertyBlock properties)
         {

@@ -61,11 +61,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            on = value;
-        }
-
         public void OnPointerClick(PointerEventData eventData)
         {
             if (IsInteractable())
