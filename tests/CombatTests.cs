@@ -8,21 +8,11 @@ using Xunit;
 
 public class CombatTests : GameTest
 {
-    private const string SelectWorkers = "point -6 0 9\npress left\nframes 1\npoint 2 0 4\nframes 2\nrelease left\nframes 1";
     private const string SelectTwoWorkers = "point -5 0 9\npress left\nframes 1\npoint -1 0 4\nframes 2\nrelease left\nframes 1";
 
     public CombatTests()
     {
-        Run("ui Btn_Play\nui Btn_NewGame\nwait 1.2\nframes 2");
-    }
-
-    private static bool WaitUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.25f)
-        {
-            Run("wait 0.25");
-        }
-        return done();
+        Run(NewMatch);
     }
 
     private static GameObject Raider(float x, float z)
@@ -79,7 +69,7 @@ public class CombatTests : GameTest
 
         Run("click left Worker3\nclick right Raider\nframes 2");
         Assert.Equal("Music_Battle", music.clip.name);
-        Assert.True(WaitUntil(() => raider == null, 40));
+        Until(() => raider == null, 2400);
 
         Assert.True(Health(Find("Worker3")) < 100);
         Assert.DoesNotContain(Manager<UnitManager>().Enemies, e => e == null);
@@ -98,9 +88,9 @@ public class CombatTests : GameTest
         SetField(raider.GetComponent<Health>(), "health", 1000);
 
         Run("click left Archer(Clone)\nclick right " + raider.name);
-        Assert.True(WaitUntil(() => Arrow() != null, 5));
+        Until(() => Arrow() != null, 300);
         Projectile arrow = Arrow();
-        Assert.True(WaitUntil(() => Health(raider) < 1000, 2));
+        Until(() => Health(raider) < 1000, 120);
 
         Assert.Equal(985, Health(raider));
         Assert.Equal(raider.transform, arrow.transform.parent);
@@ -147,7 +137,8 @@ public class CombatTests : GameTest
         List<GameObject> enemies = Manager<UnitManager>().Enemies;
         int before = enemies.Count;
 
-        Assert.True(WaitUntil(() => enemies.Count == before + 2, 20));
+        Until(() => enemies.Count == before + 2, 1200);
+        Run("frames 1");
 
         Assert.All(enemies.Skip(before), r => Assert.Equal(Find("Longhouse"), r.GetComponent<Attack>().GetTarget()));
         Assert.InRange(Field<int>(camp, "enemyCountToAttack"), 25, 29);
@@ -159,7 +150,7 @@ public class CombatTests : GameTest
     {
         EnemySettlement camp = Get<EnemySettlement>("EnemySettlement");
         List<GameObject> wave = Field<List<GameObject>>(camp, "enemies");
-        Assert.True(WaitUntil(() => wave.Count == 2, 20));
+        Until(() => wave.Count == 2, 1200);
 
         SetField(camp, "enemyCountToAttack", 1);
         Run("wait 1");
@@ -186,13 +177,13 @@ public class CombatTests : GameTest
     {
         GameObject[] workers = { Find("Worker1"), Find("Worker2") };
         Run(SelectTwoWorkers + "\nclick right Boat");
-        Assert.True(WaitUntil(() => workers.All(w => !w.activeSelf), 10));
+        Until(() => workers.All(w => !w.activeSelf), 600);
         Assert.Equal(workers.OrderBy(w => w.name), Garrisoned().OrderBy(w => w.name));
 
         GameObject raider = Raider(38, -15);
-        Assert.True(WaitUntil(() => Health(raider) < 30, 10));
+        Until(() => Health(raider) < 30, 600);
         Assert.Equal(20, Health(raider));
-        Assert.True(WaitUntil(() => raider == null, 20));
+        Until(() => raider == null, 1200);
 
         Run("click left Boat\nui Btn_Unload");
         Assert.Empty(Garrisoned());
@@ -203,8 +194,8 @@ public class CombatTests : GameTest
     [Fact]
     public void ABoatRefusesTheUnitThatWouldFillItAndClearsItsTargets()
     {
-        Run(SelectWorkers + "\nclick right Boat");
-        Assert.True(WaitUntil(() => Garrisoned().Count == 2, 10));
+        Run(BoxAllWorkers + "click right Boat");
+        Until(() => Garrisoned().Count == 2, 600);
         Run("wait 1");
         GameObject refused = Manager<UnitManager>().Units.Single(u => u.GetComponent<Garrison>() != null && !Garrisoned().Contains(u));
 
@@ -219,7 +210,7 @@ public class CombatTests : GameTest
         GameObject boat = Find("Boat");
         GameObject[] workers = { Find("Worker1"), Find("Worker2") };
         Run(SelectTwoWorkers + "\nclick right Boat");
-        Assert.True(WaitUntil(() => Garrisoned().Count == 2, 10));
+        Until(() => Garrisoned().Count == 2, 600);
         boat.transform.position = new Vector3(45, 0, -70);
         Array.ForEach(workers, w => w.transform.position = boat.transform.position);
 
@@ -238,8 +229,8 @@ public class CombatTests : GameTest
         Assert.True(Saved());
         GameObject camp = Find("EnemySettlement");
 
-        Run(SelectWorkers + "\nclick right EnemySettlement");
-        Assert.True(WaitUntil(() => camp == null, 60));
+        Run(BoxAllWorkers + "click right EnemySettlement");
+        Until(() => camp == null, 3600);
 
         Assert.Equal("Victory", Text("Txt_EndTitle"));
         Assert.True(Find("EndGameScreen").activeSelf);
@@ -255,7 +246,7 @@ public class CombatTests : GameTest
         SetField(longhouse.GetComponent<Health>(), "health", 10);
         Raider(-18, -8);
 
-        Assert.True(WaitUntil(() => longhouse == null, 30));
+        Until(() => longhouse == null, 1800);
 
         Assert.Equal("You lost", Text("Txt_EndTitle"));
         Assert.Equal(0f, Time.timeScale);

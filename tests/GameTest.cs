@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
     private readonly TextWriter console = Console.Out;
     protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     protected readonly StringWriter Output = new StringWriter();
+    protected const string NewMatch = "ui Btn_Play\nui Btn_NewGame\nwait 1.2\nframes 2\n";
+    protected const string BoxAllWorkers = "point -6 0 9\npress left\nframes 1\npoint 2 0 4\nframes 2\nrelease left\nframes 1\n";
 
     protected GameTest(bool showIntro = false)
     {
@@ -32,6 +34,18 @@ public abstract class GameTest : IDisposable
         {
             Directory.Delete(SaveFolder, true);
         }
+    }
+
+    // Runs frames until done holds, at most `frames` of them, and returns how many ran.
+    protected static int Until(Func<bool> done, int frames)
+    {
+        int count = 0;
+        while (!done() && count++ < frames)
+        {
+            Run("frames 1");
+        }
+        Assert.True(done());
+        return count;
     }
 
     protected static void Run(string commands)

@@ -8,17 +8,6 @@ public class LevelDemoTests : GameTest
 {
     private const string DragBallOntoPin = "point Ball\npress left\nframes 1\npoint Pin1\nwait 1\n";
 
-    private static int Until(Func<bool> done, int frames)
-    {
-        int count = 0;
-        while (!done() && count++ < frames)
-        {
-            Run("frames 1");
-        }
-        Assert.True(done());
-        return count;
-    }
-
     private static string[] LevelButtons()
     {
         return Find("LevelButtons").GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToArray();

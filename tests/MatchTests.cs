@@ -5,9 +5,6 @@ using Xunit;
 
 public class MatchTests : GameTest
 {
-    private const string NewMatch = "ui Btn_Play\nui Btn_NewGame\nwait 1.2\nframes 2\n";
-    private const string BoxAllWorkers = "point -6 0 9\npress left\nframes 1\npoint 2 0 4\nframes 2\nrelease left\nframes 1\n";
-
     private static List<GameObject> Selected => Field<List<GameObject>>(Manager<SelectionManager>(), "SelectedUnits");
 
     private static bool Circle(string name) => Find(name + "/Circle").activeSelf;

@@ -7,22 +7,9 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    private const string NewGame = "ui Btn_Play\nui Btn_NewGame\nwait 1.2\n";
-    private const string SelectWorkers = "point -6 0 9\npress left\nframes 1\npoint 2 0 4\nframes 2\nrelease left\nframes 1\n";
     private const string MenuAndContinue = "ui Btn_Settings\nui Btn_MainMenuNoSave\nframes 2\nui Btn_Play\nui Btn_Continue\nframes 2";
 
     private string SaveFile => Path.Combine(SaveFolder, "scene_1.json");
-
-    private static int Until(Func<bool> done, int frames)
-    {
-        int count = 0;
-        while (!done() && count++ < frames)
-        {
-            Run("frames 1");
-        }
-        Assert.True(done());
-        return count;
-    }
 
     private static string[] Counters()
     {
@@ -37,7 +24,7 @@ public class MenuTests : GameTest
     [Fact]
     public void ContinueBringsBackTheMatchAsSaved()
     {
-        Run(NewGame + SelectWorkers + "click right Raider");
+        Run(NewMatch + BoxAllWorkers + "click right Raider");
         Until(() => Health("Raider") < 30, 1200);
         Run("ui Btn_Save");
         Assert.Equal("Saving...", Text("Txt_Loading"));
@@ -63,7 +50,7 @@ public class MenuTests : GameTest
     [Fact]
     public void ContinueKeepsAHarvestedTreeGoneAndBringsBackATrainedWorker()
     {
-        Run(NewGame + SelectWorkers + "click right Tree1");
+        Run(NewMatch + BoxAllWorkers + "click right Tree1");
         Until(() => Find("Tree1") == null, 1800);
         Run("click left Longhouse\nui Btn_TrainWorker\nframes 2\nui Btn_Save\n" + MenuAndContinue);
 
@@ -88,7 +75,7 @@ public class MenuTests : GameTest
     [Fact]
     public void DeleteSaveAndDeleteAllSavesRemoveTheFiles()
     {
-        Run(NewGame + "ui Btn_Save\nui Btn_Settings\nui Btn_DeleteSave");
+        Run(NewMatch + "ui Btn_Save\nui Btn_Settings\nui Btn_DeleteSave");
         Assert.False(File.Exists(SaveFile));
 
         Run("ui Btn_Save\nui Btn_MainMenuNoSave\nframes 2\nscene 2\nui Btn_SaveLevel\nscene 0\nframes 1");
@@ -151,7 +138,7 @@ public class MenuTests : GameTest
     [Fact]
     public void CostLabelsFillAndAnAttackedSettlementAlertsForThreeSeconds()
     {
-        Run(NewGame + "ui Btn_Buildings\nframes 1\nclick left Longhouse");
+        Run(NewMatch + "ui Btn_Buildings\nframes 1\nclick left Longhouse");
         Assert.Equal(new[] { "100", "0", "50", "50" },
             new[] { Text("Btn_BuildStorage/Wood"), Text("Btn_BuildStorage/Food"), Text("Btn_BuildStorage/Stone"), Text("Btn_TrainWorker/Wood") });
         Assert.False(Find("Btn_BuildStorage/Info").activeSelf);
