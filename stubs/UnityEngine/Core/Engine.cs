@@ -535,7 +535,7 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 float frameDelta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Broadcast("FixedUpdate");
+                Broadcast("FixedUpdate", b => b.started);
                 Physics.Simulate(Time.fixedDeltaTime);
                 Time.deltaTime = frameDelta;
             }
@@ -545,14 +545,14 @@ namespace UnityEngine
                 b.started = true;
                 return first;
             });
-            Broadcast("Update");
+            Broadcast("Update", b => b.started);
             context.Drain();
             RunTimers(FrameCount);
             context.Drain();
             NavMeshAgent.StepAll(Time.deltaTime);
             AudioSource.StepAll(Time.deltaTime);
             Animator.StepAll(Time.deltaTime);
-            Broadcast("OnGUI");
+            Broadcast("OnGUI", b => b.started);
             ProcessDestroys(false);
             Debug.EndFrame();
             if (pendingScene >= 0)
