@@ -58,15 +58,16 @@ public class Health : PersistentMonoBehaviour
                 GetComponent<SFXManager>().PlayGameSoundEffect(4);
             }
 
+            // Leaves the lists first, so the attacker's next foe is another object.
+            unitManager.RemoveFromAllLists(gameObject);
+            buildingManager.RemoveFromAllLists(gameObject);
+
             // Assumes the attacker has Attack, Movement and AgroRange components, so other
             // attackers would throw here.
             attacker.GetComponent<Attack>().SetTarget(null);
             attacker.GetComponent<Movement>().SetTarget(null);
             attacker.GetComponent<AgroRange>().CheckForEnemies();
             musicManager.StopActionMusic();
-
-            unitManager.RemoveFromAllLists(gameObject);
-            buildingManager.RemoveFromAllLists(gameObject);
 
             // Checked after this object leaves the lists, so destroying the last enemy settlement
             // wins the game.

@@ -366,8 +366,7 @@ public class SettingsManager : PersistentMonoBehaviour
     public void Return()
     {
         // Every screen is checked for null because menus in different scenes assign only some of
-        // these screens. Time.timeScale is not reset here, so if the game was paused from the
-        // settings screen it stays paused.
+        // these screens.
         if (settingsScreen != null)
         {
             settingsScreen.SetActive(false);
@@ -388,6 +387,7 @@ public class SettingsManager : PersistentMonoBehaviour
         {
             playScreen.SetActive(false);
         }
+        ResumeGame();
     }
     //Loads a level based on the scene ID passed in. The scene IDs are stored in the Unity build index
     public void LoadScene(int sceneID)

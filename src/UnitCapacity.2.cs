@@ -13,19 +13,22 @@ public partial class UnitCapacity : PersistentMonoBehaviour
     [SerializeField] private int maxCapacity;
     // A list of garrisoned units
     private List<GameObject> garrisonnedUnits = new List<GameObject>();
+    // The size each garrisoned unit was taken in with
+    private Dictionary<GameObject, int> garrisonnedSizes = new Dictionary<GameObject, int>();
     // The capacity used by the units in the garrisonnedUnits list
     private int capacity = 0;
 
     // Method to garrison units within the building
     public void GarrisonUnit(GameObject unit, int size)
     {
-        // Checks to see if the current capacity plus the size parameter is less than the maximum capacity of the building
-        if (capacity + size < maxCapacity)
+        // Checks to see if the current capacity plus the size parameter fits within the maximum capacity of the building
+        if (capacity + size <= maxCapacity)
         {
             // If so then add the size parameter to the capacity total
             capacity += size;
             // Add the game object to the garrisoned units list
             garrisonnedUnits.Add(unit);
+            garrisonnedSizes[unit] = size;
             // Deactivates the unit
             unit.SetActive(false);
         }
@@ -35,9 +38,6 @@ public partial class UnitCapacity : PersistentMonoBehaviour
             // A refused unit has its targets cleared, so it stops trying to enter the building. It
             // must have Garrison and Movement components.
             unit.GetComponent<Garrison>().SetTarget(null);
-            // The comparison is strict, so a unit that would fill capacity exactly is also
-            // refused. For example, with maxCapacity 10 and capacity 8, a unit of size 2 is turned
-            // away.
             unit.GetComponent<Movement>().SetTarget(null);
         }
     }
@@ -52,8 +52,7 @@ public partial class UnitCapacity : PersistentMonoBehaviour
             Debug.Log("area: " + NavMesh.GetAreaFromName("Walkable"));
 
             // Searches within 100 units for the Walkable area only; the mask is 1 shifted left by
-            // the area index. Units with no hit stay garrisoned. The capacity total is never
-            // reduced on unload, so freed space is not reclaimed.
+            // the area index. Units with no hit stay garrisoned.
             NavMeshHit hit;
             // This runs the same sample a second time just to log it.
             Debug.Log(NavMesh.SamplePosition(transform.position, out hit, 100f, 1 << NavMesh.GetAreaFromName("Walkable")));
@@ -70,6 +69,9 @@ public partial class UnitCapacity : PersistentMonoBehaviour
                 unit.SetActive(true);
                 // Removes the unit from the garrisonned units list
                 garrisonnedUnits.Remove(unit);
+                // Frees the room the unit took
+                capacity -= garrisonnedSizes[unit];
+                garrisonnedSizes.Remove(unit);
             }
         }
     }

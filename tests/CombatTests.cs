@@ -81,6 +81,18 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void AKillerTurnsAtOnceToTheNextRaiderInRange()
+    {
+        GameObject raider = Still(Find("Raider"));
+        GameObject next = Still(Raider(22, 41));
+
+        Run("click left Worker3\nclick right Raider");
+        Until(() => raider == null, 2400);
+
+        Assert.Equal(next, Get<Attack>("Worker3").GetTarget());
+    }
+
+    [Fact]
     public void AnArrowShotFromBeyondTenHitsSticksVanishesAndDrawsNoCounterattack()
     {
         Archer(25, -15);
@@ -192,16 +204,19 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void ABoatRefusesTheUnitThatWouldFillItAndClearsItsTargets()
+    public void ABoatTakesUnitsUpToItsCapacityTurnsAwayTheNextAndUnloadFreesTheRoom()
     {
-        Run(BoxAllWorkers + "click right Boat");
-        Until(() => Garrisoned().Count == 2, 600);
+        Run("click left Longhouse\nui Btn_TrainWorker\nframes 2\npoint -6 0 9\npress left\nframes 1\npoint 2 0 -12\nframes 2\nrelease left\nframes 1\nclick right Boat");
+        Until(() => Garrisoned().Count == 3, 600);
         Run("wait 1");
         GameObject refused = Manager<UnitManager>().Units.Single(u => u.GetComponent<Garrison>() != null && !Garrisoned().Contains(u));
 
         Assert.True(refused.activeSelf);
         Assert.Null(Field<GameObject>(refused.GetComponent<Garrison>(), "garrisonTarget"));
         Assert.Null(Field<GameObject>(refused.GetComponent<Movement>(), "target"));
+        Run("click left Boat\nui Btn_Unload\nclick left " + refused.name + "\nclick right Boat");
+        Until(() => Garrisoned().Count == 1, 600);
+        Assert.Equal(refused, Garrisoned()[0]);
     }
 
     [Fact]

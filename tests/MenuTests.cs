@@ -109,6 +109,7 @@ public class MenuTests : GameTest
         Assert.True(Find("HelpScreen").activeSelf);
         Run("ui Dropdown_Resolution 2\nui Dropdown_Quality High\nui Toggle_FullScreen true\nui Btn_Return");
         Assert.False(Find("SettingsScreen").activeSelf || Find("HelpScreen").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
 
         Run("ui Btn_Settings\nui Btn_Restart\nframes 1");
         Assert.NotSame(settings, Manager<SettingsManager>());
