@@ -271,9 +271,10 @@ public static class GameScene
     }
 
     // The boat: units garrison up to maxCapacity; its turrets strike with the garrison's damage.
+    // It lies just off the shore, so Unload puts the garrison on land beside it.
     private static void Boat()
     {
-        GameObject boat = Clickable(Obj("Boat", null, 45, 0, -25), new Vector3(3, 2, 8));
+        GameObject boat = Clickable(Obj("Boat", null, 52.5f, 0, -25), new Vector3(3, 2, 8));
         boat.AddComponent<Boat>();
         UnitCapacity capacity = boat.AddComponent<UnitCapacity>();
         Set(capacity, "maxCapacity", 3);

@@ -192,7 +192,7 @@ public class CombatTests : GameTest
         Until(() => workers.All(w => !w.activeSelf), 600);
         Assert.Equal(workers.OrderBy(w => w.name), Garrisoned().OrderBy(w => w.name));
 
-        GameObject raider = Raider(38, -15);
+        GameObject raider = Raider(45, -15);
         Until(() => Health(raider) < 30, 600);
         Assert.Equal(20, Health(raider));
         Until(() => raider == null, 1200);
@@ -200,7 +200,7 @@ public class CombatTests : GameTest
         Run("click left Boat\nui Btn_Unload");
         Assert.Empty(Garrisoned());
         Assert.All(workers, w => Assert.True(w.activeSelf));
-        Assert.All(workers, w => Assert.Equal(Find("Boat").transform.position, w.transform.position));
+        Assert.All(workers, w => Assert.Equal(new Vector3(50, 0, -25), w.transform.position));
     }
 
     [Fact]
@@ -214,9 +214,10 @@ public class CombatTests : GameTest
         Assert.True(refused.activeSelf);
         Assert.Null(Field<GameObject>(refused.GetComponent<Garrison>(), "garrisonTarget"));
         Assert.Null(Field<GameObject>(refused.GetComponent<Movement>(), "target"));
-        Run("click left Boat\nui Btn_Unload\nclick left " + refused.name + "\nclick right Boat");
-        Until(() => Garrisoned().Count == 1, 600);
-        Assert.Equal(refused, Garrisoned()[0]);
+        List<GameObject> boarded = Garrisoned().ToList();
+        Run("click left Boat\nui Btn_Unload\npoint 48 0 -22\npress left\nframes 1\npoint 51 0 -28\nframes 2\nrelease left\nframes 1\nclick right Boat");
+        Until(() => Garrisoned().Count == 3, 600);
+        Assert.Equal(boarded.OrderBy(u => u.name), Garrisoned().OrderBy(u => u.name));
     }
 
     [Fact]
