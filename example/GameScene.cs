@@ -54,7 +54,10 @@ public static class GameScene
         camera.orthographic = true;
         camera.orthographicSize = 35;
         view.AddComponent<AudioListener>();
-        Obj("GameAudio", view.transform).AddComponent<AudioSource>().playOnAwake = false;
+        GameObject gameAudio = Obj("GameAudio", view.transform);
+        gameAudio.AddComponent<AudioSource>().playOnAwake = false;
+        // The scene's own SFXManager, which the boat's turrets find when no unit is ashore.
+        Set(gameAudio.AddComponent<SFXManager>(), "soundEffects", SoundEffects());
         Set(cameraMovement, "mainCamera", camera);
         Set(cameraMovement, "minXposition", -30f);
         Set(cameraMovement, "maxXposition", 30f);
@@ -225,11 +228,16 @@ public static class GameScene
         go.AddComponent<SelectionUI>();
         Animate(go);
         go.AddComponent<AudioSource>().playOnAwake = false;
-        string[] sounds = { "Sfx_Strike", "Sfx_Chop", "Sfx_Hammer", "Sfx_Charge", "Sfx_Death", "Sfx_Step", "Sfx_Cheer", "Sfx_Turret" };
-        Set(go.AddComponent<SFXManager>(), "soundEffects", sounds.Select(s => Clip(s, 1)).ToList());
+        Set(go.AddComponent<SFXManager>(), "soundEffects", SoundEffects());
         go.AddComponent<Infantry>();
         go.AddComponent<Unit>();
         return go;
+    }
+
+    private static List<AudioClip> SoundEffects()
+    {
+        string[] sounds = { "Sfx_Strike", "Sfx_Chop", "Sfx_Hammer", "Sfx_Charge", "Sfx_Death", "Sfx_Step", "Sfx_Cheer", "Sfx_Turret" };
+        return sounds.Select(s => Clip(s, 1)).ToList();
     }
 
     private static GameObject Raider(string name, float x, float z)
@@ -237,8 +245,10 @@ public static class GameScene
         GameObject go = Clickable(Obj(name, null, x, 0, z), new Vector3(1, 2, 1));
         Body(go, new Vector3(1, 2, 1));
         go.AddComponent<Enemy>();
-        go.AddComponent<NavMeshAgent>().speed = 2;
-        go.AddComponent<Movement>();
+        NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
+        agent.speed = 2;
+        // Wired here, as the engine's prefab would be, so a wave can be sent in the spawn frame.
+        go.AddComponent<Movement>().agent = agent;
         Set(go.AddComponent<Attack>(), "attackRange", 3f);
         Set(go.AddComponent<AgroRange>(), "agroRange", 15f);
         Set(go.AddComponent<Health>(), "health", 30);
@@ -296,7 +306,7 @@ public static class GameScene
         Attack attack = turret.AddComponent<Attack>();
         Set(attack, "attackDamage", 0);
         Set(attack, "attackRange", 1f);
-        Set(turret.AddComponent<AgroRange>(), "agroRange", 70f);
+        Set(turret.AddComponent<AgroRange>(), "agroRange", 20f);
         turret.AddComponent<Health>();
         return turret;
     }

@@ -65,7 +65,7 @@ public static class Host
                 case "key": HostInput.Press(a[1]); Frames(1); HostInput.Release(a[1]); Frames(1); break;
                 case "axis": HostInput.SetAxis(a[1], float.Parse(a[2], inv)); break;
                 case "scroll": HostInput.Scroll(float.Parse(a[1], inv)); Frames(1); break;
-                case "ui": Ui(a[1], a.Length > 2 ? string.Join(" ", a.Skip(2)) : null); break;
+                case "ui": Ui(a[1], a.Length > 2 ? rest.Substring(a[1].Length).Trim() : null); break;
                 case "hover": EventSystem.current.SetPointerOver(Need(rest)); break;
                 case "unhover": EventSystem.current.SetPointerOver(null); break;
                 case "scene": Engine.LoadScene(int.Parse(a[1], inv)); break;
@@ -205,7 +205,8 @@ public static class Host
         }
     }
 
-    // Game scripts: every field of their own classes; engine components: public fields and properties.
+    // Game scripts: every field of their own classes; engine components: public fields and properties,
+    // but for those whose reading copies a material.
     private static IEnumerable<string> Fields(Component component)
     {
         Assembly engine = typeof(GameObject).Assembly;
@@ -217,7 +218,8 @@ public static class Host
             {
                 yield return f.Name + "=" + Format(f.GetValue(component));
             }
-            foreach (PropertyInfo p in own ? new PropertyInfo[0] : t.GetProperties(Declared).Where(p => p.GetMethod?.IsPublic == true && p.GetIndexParameters().Length == 0))
+            foreach (PropertyInfo p in own ? new PropertyInfo[0] : t.GetProperties(Declared).Where(p => p.GetMethod?.IsPublic == true && p.GetIndexParameters().Length == 0
+                && p.Name != "material" && p.Name != "materials"))
             {
                 string value;
                 try
