@@ -175,15 +175,16 @@ public class Attack : PersistentMonoBehaviour
     private void FindNearestPointOnBuilding()
     {
         RaycastHit[] hits;
-        // RaycastAll has no guaranteed order, so the last matching hit in the array sets the
-        // point, not necessarily the nearest.
+        // RaycastAll has no guaranteed order, so the nearest matching hit is kept.
         hits = Physics.RaycastAll(transform.position, attackTarget.transform.position - transform.position);
+        float nearestDistance = Mathf.Infinity;
         foreach (RaycastHit hit in hits)
         {
             // Matches a collider whose parent is the target, meaning building colliders must sit
             // on a child object.
-            if (hit.collider.gameObject.transform.parent != null && hit.collider.gameObject.transform.parent.gameObject == attackTarget)
+            if (hit.collider.gameObject.transform.parent != null && hit.collider.gameObject.transform.parent.gameObject == attackTarget && hit.distance < nearestDistance)
             {
+                nearestDistance = hit.distance;
                 if (movement != null)
                 {
                     movement.SetTarget(null);

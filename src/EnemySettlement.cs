@@ -145,8 +145,8 @@ public class EnemySettlement : PersistentMonoBehaviour
     private void SetSpawnInterval()
     {
         // The integer overload of Random.Range excludes the maximum, so 5 and 10 give intervals of
-        // 5 to 9 seconds.
-        spawnInterval = Random.Range(minSpawnInterval, maxSpawnInterval);
+        // 5 to 9 seconds; high power can push the bounds to zero or below, so at least 1 second.
+        spawnInterval = Mathf.Max(1, Random.Range(minSpawnInterval, maxSpawnInterval));
     }
 
     private void SetEnemyCountToAttack()

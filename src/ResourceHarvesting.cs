@@ -107,7 +107,7 @@ public class ResourceHarvesting : PersistentMonoBehaviour
             GameObject target = null;
             float distanceToObject;
             // Storages 1000 or more units away are ignored; with none in range depositPoint is
-            // null and the distance check below throws.
+            // null and the worker waits with its load.
             float smallestDistance = 1000;
 
             foreach (ResourceStorage resourceStorage in resourceStorages)
@@ -123,7 +123,7 @@ public class ResourceHarvesting : PersistentMonoBehaviour
 
             movement.SetTarget(depositPoint);
 
-            if (Vector3.Distance(transform.position, depositPoint.transform.position) < depositRange)
+            if (depositPoint != null && Vector3.Distance(transform.position, depositPoint.transform.position) < depositRange)
             {
                 // Iterates over a copy because the loop writes to the dictionary, which would
                 // break a live enumeration.

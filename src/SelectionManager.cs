@@ -52,6 +52,11 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
         // drag continues after resuming.
         if (Time.timeScale != 0)
         {
+            // A release ends the drag even over UI.
+            if (mouse.leftButton.wasReleasedThisFrame)
+            {
+                isDraggingMouseBox = false;
+            }
             // Everything below is skipped when the pointer is over UI, so clicking a button never
             // selects units or gives orders.
             if (!EventSystem.current.IsPointerOverGameObject()) //checks if the mouse is hovering over a button, this is to prevent combat or selection if the button is hovered
@@ -59,10 +64,6 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
                 if (mouse.leftButton.wasPressedThisFrame) //left mouse button pressed
                 {
                     LeftMouseButtonPressed();
-                }
-                if (mouse.leftButton.wasReleasedThisFrame)
-                {
-                    isDraggingMouseBox = false;
                 }
                 // A box selection only runs once the mouse has moved from the press point, so a
                 // plain click still works as a single select.

@@ -124,7 +124,7 @@ public class UnitManager : PersistentMonoBehaviour
         if (UnityEngine.AI.NavMesh.SamplePosition(unitPosition, out UnityEngine.AI.NavMeshHit hit, 5f, 1 << UnityEngine.AI.NavMesh.GetAreaFromName("Walkable")))
         {
             // Returns the game object generated from Instantiate
-            return Instantiate(unit, unitPosition, Quaternion.identity);
+            return Instantiate(unit, hit.position, Quaternion.identity);
         }
         else
         {

@@ -35,35 +35,34 @@ public class UnlockItems : PersistentMonoBehaviour
         // Checks to see if power is greater than various amounts based on different unit unlock present in this scene
         if(power > 1000)
         {
-            // Thresholds are checked from highest to lowest with else-if, so each frame unlocks
-            // only the top tier reached. For example, power 1200 sets index 6 only, and lower
-            // tiers are not set in that frame.
+            // Each threshold is checked on its own, so every tier reached unlocks in the same
+            // frame. For example, power 1200 sets indices 1 to 6.
             UnlockItem(6);
         }
-        else if(power > 500)
+        if(power > 500)
         {
-            // Power 501 to 1000 unlocks index 5.
+            // Power above 500 unlocks index 5.
             UnlockItem(5);
         }
-        else if (power > 400)
+        if (power > 400)
         {
-            // Power 401 to 500 unlocks index 4.
+            // Power above 400 unlocks index 4.
             UnlockItem(4);
         }
-        else if (power > 300)
+        if (power > 300)
         {
-            // Power 301 to 400 unlocks index 3.
+            // Power above 300 unlocks index 3.
             UnlockItem(3);
         }
-        else if (power > 200)
+        if (power > 200)
         {
-            // Power 201 to 300 unlocks index 2. UiManager separately unlocks index 0 above 200.
+            // Power above 200 unlocks index 2. UiManager separately unlocks index 0 above 200.
             UnlockItem(2);
         }
         // Checks to see if power is greater that 100, this is the minimum requirement for the first unit
-        else if (power > 100)
+        if (power > 100)
         {
-            // Power 101 to 200 unlocks index 1; at 100 or below nothing unlocks. Index 0 is
+            // Power above 100 unlocks index 1; at 100 or below nothing unlocks. Index 0 is
             // unlocked only by UiManager.
             UnlockItem(1);
         }

@@ -155,6 +155,13 @@ public class CombatTests : GameTest
         Assert.All(enemies.Skip(before), r => Assert.Equal(Find("Longhouse"), r.GetComponent<Attack>().GetTarget()));
         Assert.InRange(Field<int>(camp, "enemyCountToAttack"), 25, 29);
         Assert.Equal(new[] { 3, 8 }, new[] { Field<int>(camp, "minSpawnInterval"), Field<int>(camp, "maxSpawnInterval") });
+
+        Get<ResourceStorage>("Longhouse").DepositResources(ResourceManager.eResources.stone, 10000);
+        int count = enemies.Count;
+        Until(() => enemies.Count == count + 2, 1200);
+        count = enemies.Count;
+        Run("wait 2");
+        Assert.InRange(enemies.Count - count, 1, 2);
     }
 
     [Fact]
@@ -244,8 +251,13 @@ public class CombatTests : GameTest
         Run("ui Btn_Save\nframes 2");
         Assert.True(Saved());
         GameObject camp = Find("EnemySettlement");
+        GameObject backWall = new GameObject("BackWall");
+        backWall.AddComponent<BoxCollider>();
+        backWall.transform.position = new Vector3(0, 0, 65);
+        backWall.transform.parent = camp.transform;
 
         Run(BoxAllWorkers + "click right EnemySettlement");
+        Assert.Equal(56f, Field<Vector3>(Get<Attack>("Worker1"), "attackTargetPoint").z, 1);
         Until(() => camp == null, 3600);
 
         Assert.Equal("Victory", Text("Txt_EndTitle"));
@@ -263,7 +275,10 @@ public class CombatTests : GameTest
         Raider(-18, -8);
 
         Until(() => longhouse == null, 1800);
+        SetField(Get<ResourceHarvesting>("Worker1"), "resourcesInInventory", 10);
+        Run("frames 2");
 
+        Assert.DoesNotContain("NullReferenceException", Output.ToString());
         Assert.Equal("You lost", Text("Txt_EndTitle"));
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Saved());

@@ -92,6 +92,9 @@ public class MatchTests : GameTest
         Run("click left 5 0 -5");
         Assert.Empty(Selected);
         Assert.False(Circle("Worker2"));
+
+        Run("point -6 0 9\npress left\nframes 1\npoint -3 0 4\nframes 2\nhover Btn_Buildings\nrelease left\nframes 1\nunhover\npoint 2 0 4\nframes 2");
+        Assert.Equal(new[] { Find("Worker1") }, Selected);
     }
 
     [Fact]
@@ -209,6 +212,9 @@ public class MatchTests : GameTest
         Vector3 position = unit.transform.position;
         Assert.InRange(position.x, -7f, 3f);
         Assert.InRange(position.z, -3f, 2f);
+
+        GameObject edge = Manager<UnitManager>().SpawnUnit(unit, new Vector3(0, 0, 80));
+        Assert.Equal(70f, edge.transform.position.z, 3);
     }
 
     [Fact]
@@ -228,7 +234,7 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void PowerThresholdsAreStrictAndOnlyTheTopTierUnlocksInAFrame()
+    public void PowerThresholdsAreStrictAndEveryTierPassedInAFrameUnlocks()
     {
         Run(NewMatch);
         ResourceStorage storage = Get<ResourceStorage>("Longhouse");
@@ -241,6 +247,6 @@ public class MatchTests : GameTest
         storage.DepositResources(ResourceManager.eResources.wood, 7010);
         Run("frames 2\nui Btn_Buildings\nui Btn_Buildings");
         Assert.Equal("1001", Text("Txt_Power"));
-        Assert.Equal(new[] { true, false, false, false }, Shown("Btn_Tier6", "Btn_Tier5", "Btn_Tier4", "Btn_Tier3"));
+        Assert.Equal(new[] { true, true, true, true }, Shown("Btn_Tier6", "Btn_Tier5", "Btn_Tier4", "Btn_Tier3"));
     }
 }

@@ -88,11 +88,11 @@ namespace ZSerializer
             theOne.drag = drag;
             theOne.angularDrag = angularDrag;
             theOne.gravityScale = gravityScale;
+            // Written before bodyType, since isKinematic changes the body type and the saved one
+            // must be left in place.
+            theOne.isKinematic = isKinematic;
             theOne.bodyType = bodyType;
             theOne.useFullKinematicContacts = useFullKinematicContacts;
-            // Written after bodyType, so if isKinematic changes the body type, that change is the
-            // one left in place.
-            theOne.isKinematic = isKinematic;
             theOne.freezeRotation = freezeRotation;
             // constraints follows freezeRotation, so the saved constraint set ends up applied.
             theOne.constraints = constraints;

@@ -96,11 +96,13 @@ namespace ZSerializer
             // stays applied.
             theOne.constraints = constraints;
             theOne.collisionDetectionMode = collisionDetectionMode;
-            theOne.automaticCenterOfMass = automaticCenterOfMass;
+            // The explicit values turn the automatic modes off, so the saved flags are written
+            // after them.
             theOne.centerOfMass = centerOfMass;
-            theOne.automaticInertiaTensor = automaticInertiaTensor;
+            theOne.automaticCenterOfMass = automaticCenterOfMass;
             theOne.inertiaTensorRotation = inertiaTensorRotation;
             theOne.inertiaTensor = inertiaTensor;
+            theOne.automaticInertiaTensor = automaticInertiaTensor;
             theOne.detectCollisions = detectCollisions;
             theOne.position = position;
             theOne.rotation = rotation;
