@@ -79,6 +79,11 @@ public class BuildingManager : ZSerializer.PersistentMonoBehaviour
         if (resourceManager.resourceCount[ResourceManager.eResources.wood] >= buildings[buildingID].woodCost && resourceManager.resourceCount[ResourceManager.eResources.food] >= buildings[buildingID].foodCost && resourceManager.resourceCount[ResourceManager.eResources.stone] >= buildings[buildingID].stoneCost)
         {
             buildingId = buildingID;
+            // A blueprint still being placed is replaced by the new one.
+            if (blueprintBuildingInstance != null && blueprintBuildingVisuals.activeSelf == false)
+            {
+                Destroy(blueprintBuildingInstance);
+            }
             blueprintBuildingInstance = Instantiate(buildings[buildingID].building);
             // Hidden visuals mark the instance as still being placed; Update acts only while they
             // are inactive.

@@ -23,9 +23,10 @@ public class BuildingProgress : PersistentMonoBehaviour
     {
         buildingCompletedAudio = GetComponent<AudioSource>();
         isAllowedToBuild = true;
-        // The first child is taken as the visuals, so child order in the prefab matters.
+        // The first child is taken as the visuals, so child order in the prefab matters; they
+        // stand raised by any progress a load restored.
         Visuals = gameObject.transform.GetChild(0).gameObject;
-        Visuals.transform.localPosition = new Vector3(Visuals.transform.localPosition.x, VisualsStartPosition, Visuals.transform.localPosition.z);
+        Visuals.transform.localPosition = new Vector3(Visuals.transform.localPosition.x, VisualsStartPosition + Mathf.Abs(VisualsDistance) * buildProgress / maxBuildAmount, Visuals.transform.localPosition.z);
     }
 
     public override void OnPostLoad()
@@ -33,7 +34,7 @@ public class BuildingProgress : PersistentMonoBehaviour
         buildingCompletedAudio = GetComponent<AudioSource>();
         isAllowedToBuild = true;
         Visuals = gameObject.transform.GetChild(0).gameObject;
-        Visuals.transform.localPosition = new Vector3(Visuals.transform.localPosition.x, VisualsStartPosition, Visuals.transform.localPosition.z);
+        Visuals.transform.localPosition = new Vector3(Visuals.transform.localPosition.x, VisualsStartPosition + Mathf.Abs(VisualsDistance) * buildProgress / maxBuildAmount, Visuals.transform.localPosition.z);
     }
 
     public void Build(int buildingAmount, GameObject unit)
@@ -47,13 +48,13 @@ public class BuildingProgress : PersistentMonoBehaviour
 
         if (VisualsDistance < 0)
         {
-            // Integer division: with buildingAmount 10 and max 100, each step moves by a tenth of
-            // the distance; an amount above 100 divides by zero.
-            Visuals.transform.localPosition = new Vector3(0, Visuals.transform.localPosition.y + -VisualsDistance / (maxBuildAmount / buildingAmount), Visuals.transform.localPosition.z);
+            // Each step moves by the amount's share of the distance: with buildingAmount 10 and
+            // max 100, a tenth of it.
+            Visuals.transform.localPosition = new Vector3(Visuals.transform.localPosition.x, Visuals.transform.localPosition.y + -VisualsDistance * buildingAmount / maxBuildAmount, Visuals.transform.localPosition.z);
         }
         else
         {
-            Visuals.transform.localPosition = new Vector3(0, Visuals.transform.localPosition.y + VisualsDistance / (maxBuildAmount / buildingAmount), Visuals.transform.localPosition.z);
+            Visuals.transform.localPosition = new Vector3(Visuals.transform.localPosition.x, Visuals.transform.localPosition.y + VisualsDistance * buildingAmount / maxBuildAmount, Visuals.transform.localPosition.z);
         }
 
         buildProgress += buildingAmount;

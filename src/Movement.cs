@@ -61,14 +61,14 @@ public class Movement : PersistentMonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(GetComponent<Unit>() != null)
-        {
-            Debug.LogWarning(agent.path.ToString());
-        }
-
         if (agent == null)
         {
             AssignValues();
+        }
+
+        if(GetComponent<Unit>() != null)
+        {
+            Debug.LogWarning(agent.path.ToString());
         }
 
         // Pulls an agent that is off the mesh back onto walkable navmesh within 10 units; if none

@@ -82,13 +82,12 @@ public class UiManager : PersistentMonoBehaviour
     }
 
     /// <summary>
-    /// The Escape check fails when no keyboard was present at Awake, because keyboard would then be
-    /// null.
+    /// The Escape check is skipped when no keyboard was present at Awake.
     /// </summary>
     private void Update()
     {
         // Checks to see if the escape key has been pressed in the fram
-        if (keyboard.escapeKey.wasPressedThisFrame)
+        if (keyboard != null && keyboard.escapeKey.wasPressedThisFrame)
         {
             // If so deselecty all objects and close any menus
             DeselectAllObjectUI();
