@@ -18,7 +18,7 @@ public class BallMover : PersistentMonoBehaviour
         if (transform.position.y < -10)
         {
             rb.velocity = Vector3.zero;
-            transform.position = new Vector3(0, 0, 0);
+            transform.position = Vector3.zero;
         }
     }
 

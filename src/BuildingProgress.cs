@@ -61,7 +61,7 @@ public class BuildingProgress : PersistentMonoBehaviour
         if (buildProgress >= maxBuildAmount)
         {
             buildingCompletedAudio.Play();
-            Instantiate(building, new Vector3(bpVisuals.transform.position.x, bpVisuals.transform.position.y, bpVisuals.transform.position.z), bpVisuals.transform.rotation);
+            Instantiate(building, bpVisuals.transform.position, bpVisuals.transform.rotation);
             // The worker passed in must have both Build and Movement components.
             unit.GetComponent<Build>().SetTarget(null);
             unit.GetComponent<Movement>().SetTarget(null);

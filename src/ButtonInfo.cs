@@ -14,16 +14,12 @@ public class ButtonInfo : MonoBehaviour
         ZSerialize.SaveLevel(levelName, levelParent);
         var ui = FindObjectOfType<UIManager>();
         ui.DestroyAllButtons();
-        // Every level name gets a fresh button; the per-item copy keeps each closure loading its
-        // own level.
-        var list = ZSerialize.GetLevelNames();
-        foreach (var item in list)
+        // Every level name gets a fresh button that loads its own level.
+        foreach (var item in ZSerialize.GetLevelNames())
         {
-            string levelName = item;
-            
             ui.CreateButton(item, transform, () =>
             {
-                ZSerialize.LoadLevel(levelName, levelParent);
+                ZSerialize.LoadLevel(item, levelParent);
             }) ;
         }
     }

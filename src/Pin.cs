@@ -36,7 +36,7 @@ public class Pin : PersistentMonoBehaviour
         
         for (var i = 0; i < 120; i++)
         {
-            var t = i / (float) 120;
+            var t = i / 120f;
             _renderer.GetPropertyBlock(_propBlock);
             // Assign our new value.
             _propBlock.SetColor("_Color", Color.Lerp(Color.cyan, initialColor, t ));

@@ -181,21 +181,21 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
         if (Physics.Raycast(ray, out hit, 10000.0f, 1 << 6))
         {
             Debug.Log("Object hit with raycast");
-            GameObject gameObject = hit.transform.parent.gameObject;
+            GameObject targetObject = hit.transform.parent.gameObject;
             foreach (GameObject selectedUnit in SelectedUnits)
             {
-                selectedUnit.GetComponent<Movement>().SetTarget(gameObject);
+                selectedUnit.GetComponent<Movement>().SetTarget(targetObject);
             }
             // Checked in order Resource, BuildingProgress, Enemy, UnitCapacity; an object with
             // more than one of these gets only the first matching order.
-            if (gameObject.GetComponent<Resource>())
+            if (targetObject.GetComponent<Resource>())
             {
                 Debug.Log("Resource targeted");
                 foreach (GameObject selectedUnit in SelectedUnits)
                 {
                     if (selectedUnit.GetComponent<ResourceHarvesting>() != null)
                     {
-                        selectedUnit.GetComponent<ResourceHarvesting>().SetTarget(gameObject);
+                        selectedUnit.GetComponent<ResourceHarvesting>().SetTarget(targetObject);
                         
                     }
                     // These branches call GetComponent without null checks, so each selected unit
@@ -206,7 +206,7 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
 
                 }
             }
-            else if (gameObject.GetComponent<BuildingProgress>()) //if an object was hit was that object under construction
+            else if (targetObject.GetComponent<BuildingProgress>()) //if an object was hit was that object under construction
             {
                 Debug.Log("Building Targeted");
 
@@ -214,7 +214,7 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
                 {
                     if (selectedUnit.GetComponent<Build>() != null)
                     {
-                        selectedUnit.GetComponent<Build>().SetTarget(gameObject);
+                        selectedUnit.GetComponent<Build>().SetTarget(targetObject);
                     }
 
                     selectedUnit.GetComponent<ResourceHarvesting>().SetTarget(null);
@@ -223,7 +223,7 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
                 }
 
             }
-            else if (gameObject.GetComponent<Enemy>()) //target clicked is an enemy
+            else if (targetObject.GetComponent<Enemy>()) //target clicked is an enemy
             {
                 Debug.Log("Enemy targeted");
                 Debug.Log("amount of selected units: " + SelectedUnits.Count.ToString());
@@ -231,7 +231,7 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
                 {
                     if (selectedUnit.GetComponent<Attack>() != null) //as long as target is an enemy the units will start to attack it
                     {
-                        selectedUnit.GetComponent<Attack>().SetTarget(gameObject);
+                        selectedUnit.GetComponent<Attack>().SetTarget(targetObject);
                     }
                     selectedUnit.GetComponent<ResourceHarvesting>().SetTarget(null);
                     selectedUnit.GetComponent<Build>().SetTarget(null);
@@ -243,14 +243,14 @@ public class SelectionManager : PersistentMonoBehaviour //This script controls t
                 }
                 
             }
-            else if (gameObject.GetComponent<UnitCapacity>())
+            else if (targetObject.GetComponent<UnitCapacity>())
             {
                 Debug.Log("Boat targeted");
                 foreach (GameObject selectedUnit in SelectedUnits)
                 {
                     if (selectedUnit.GetComponent<Garrison>() != null)
                     {
-                        selectedUnit.GetComponent<Garrison>().SetTarget(gameObject);
+                        selectedUnit.GetComponent<Garrison>().SetTarget(targetObject);
                     }
 
                     if (selectedUnit.GetComponent<ResourceHarvesting>() != null)
